@@ -1,0 +1,11 @@
+using System.Net.Sockets;
+
+namespace ZaldeVia.Common
+{
+    public static class UDPHelper
+    {
+        public static void Mliticast()
+        {
+        }
+    }
+}
