@@ -2,7 +2,7 @@ using ZaldeVia.MVVM;
 using System;
 using System.Net;
 
-namespace Model
+namespace ZaldeVia.Model
 {
     /// <summary>
     /// Each setter stores the value and raises PropertyChanged under its lowercase name only when

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Input;
+using GalaSoft.MvvmLight.Helpers;
 using ZaldeVia.MVVM.Helpers;
 
 namespace ZaldeVia.MVVM.Command

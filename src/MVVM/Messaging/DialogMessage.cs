@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using GalaSoft.MvvmLight.Messaging;
 
 namespace ZaldeVia.MVVM.Messaging
 {
