@@ -141,15 +141,13 @@ namespace ZaldeVia.Common
         /// <returns>Buffer of the file</returns>
         public static byte[] ReadFile(FileInfo file)
         {
-            // GetBuffer returns the whole internal buffer, which can be longer than the file. Any
-            // bytes past the file length are zero.
             MemoryStream memoryStream = new MemoryStream();
 
             using (FileStream fileStream = file.OpenRead())
             {
                 fileStream.CopyTo(memoryStream);
             }
-            return memoryStream.GetBuffer();
+            return memoryStream.ToArray();
         }
 
         /// <summary>

@@ -1,18 +1,22 @@
 using FluentFTP;
 using System;
+using System.Configuration;
 using System.Threading.Tasks;
 
 namespace ZaldeVia.Common
 {
     public static class FtpHelper
     {
-        static string ftpPath = "192.168.1.160";
+        /// <summary>
+        /// The firmware server from the FtpServer setting, as ftp://host or ftp://host:port.
+        /// </summary>
+        static string ftpPath = ConfigurationManager.AppSettings["FtpServer"];
         static string ftpUsername = "anonymous";
         static string ftppassword = string.Empty;
         /// <summary>
         /// One client is shared by every call, using an anonymous login with an empty password.
         /// </summary>
-        static FtpClient _Ftpclient = new FtpClient(ftpPath, ftpUsername, ftppassword);
+        static FtpClient _Ftpclient = new FtpClient(new Uri(ftpPath), ftpUsername, ftppassword);
 
         #region 检查ftp文件
         public static async Task<int> FileDownload(string LocalSavePath, string FtpSavePath)

@@ -117,10 +117,10 @@ namespace ZaldeVia.ViewModel
             // 216-byte frame. Each port's cycle-time byte sits 24 bytes after the previous one, at
             // offsets 24, 48, 72, 96, 120, 144, 168 and 192. All other bytes stay zero.
             string[] command = ClassHelper.ByteToStringArry(new byte[216]);
-            if (Port0CycleTimeSelectIndex > 18)
+            if (Port0CycleTimeSelectIndex > 19)
             {
                 // Ranges by list position: every entry's Value is 1.6 ms times its index, so index
-                // 4 is 6.4 ms, index 18 is 28.8 ms and index 20 is 32.0 ms. Above index 18 the
+                // 4 is 6.4 ms, index 19 is 30.4 ms and index 20 is 32.0 ms. Above index 19 the
                 // step is counted from 32 ms in 1.6 ms units, so 33.6 ms gives (33.6 - 32) / 1.6 =
                 // 1 and 32.0 ms gives 0. The last two characters ("ms") are cut off before
                 // parsing, and the quotient must print as a whole number or int.Parse throws.
@@ -129,10 +129,10 @@ namespace ZaldeVia.ViewModel
                 // so a value of 5 gives "05" and 63 gives "3f".
                 command[24] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
             }
-            else if (Port0CycleTimeSelectIndex <= 18 && Port0CycleTimeSelectIndex >= 4)
+            else if (Port0CycleTimeSelectIndex <= 19 && Port0CycleTimeSelectIndex >= 4)
             {
-                // From index 4 to 18 the step is counted from 6.4 ms in 0.4 ms units: 6.4 ms gives
-                // 0 and 28.8 ms gives (28.8 - 6.4) / 0.4 = 56. The second argument to Complement
+                // From index 4 to 19 the step is counted from 6.4 ms in 0.4 ms units: 6.4 ms gives
+                // 0 and 30.4 ms gives (30.4 - 6.4) / 0.4 = 60. The second argument to Complement
                 // is 1 here, 2 in the upper range and 0 in the lower range.
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port0CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port0CycleTimeSelectIndex].Value.Length - 2)) - 6.4) / 0.4).ToString())), 2), 1);
                 command[24] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
@@ -146,12 +146,12 @@ namespace ZaldeVia.ViewModel
             }
 
             // Same encoding as port 0, written to offset 48.
-            if (Port1CycleTimeSelectIndex > 18)
+            if (Port1CycleTimeSelectIndex > 19)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port1CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port1CycleTimeSelectIndex].Value.Length - 2)) - 32) / 1.6).ToString())), 2), 2);
                 command[48] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
             }
-            else if (Port1CycleTimeSelectIndex <= 18 && Port1CycleTimeSelectIndex >= 4)
+            else if (Port1CycleTimeSelectIndex <= 19 && Port1CycleTimeSelectIndex >= 4)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port1CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port1CycleTimeSelectIndex].Value.Length - 2)) - 6.4) / 0.4).ToString())), 2), 1);
                 command[48] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
@@ -163,12 +163,12 @@ namespace ZaldeVia.ViewModel
             }
 
             // Same encoding as port 0, written to offset 72.
-            if (Port2CycleTimeSelectIndex > 18)
+            if (Port2CycleTimeSelectIndex > 19)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port2CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port2CycleTimeSelectIndex].Value.Length - 2)) - 32) / 1.6).ToString())), 2), 2);
                 command[72] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
             }
-            else if (Port2CycleTimeSelectIndex <= 18 && Port2CycleTimeSelectIndex >= 4)
+            else if (Port2CycleTimeSelectIndex <= 19 && Port2CycleTimeSelectIndex >= 4)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port2CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port2CycleTimeSelectIndex].Value.Length - 2)) - 6.4) / 0.4).ToString())), 2), 1);
                 command[72] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
@@ -180,12 +180,12 @@ namespace ZaldeVia.ViewModel
             }
 
             // Same encoding as port 0, written to offset 96.
-            if (Port3CycleTimeSelectIndex > 18)
+            if (Port3CycleTimeSelectIndex > 19)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port3CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port3CycleTimeSelectIndex].Value.Length - 2)) - 32) / 1.6).ToString())), 2), 2);
                 command[96] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
             }
-            else if (Port3CycleTimeSelectIndex <= 18 && Port3CycleTimeSelectIndex >= 4)
+            else if (Port3CycleTimeSelectIndex <= 19 && Port3CycleTimeSelectIndex >= 4)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port3CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port3CycleTimeSelectIndex].Value.Length - 2)) - 6.4) / 0.4).ToString())), 2), 1);
                 command[96] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
@@ -197,12 +197,12 @@ namespace ZaldeVia.ViewModel
             }
 
             // Same encoding as port 0, written to offset 120.
-            if (Port4CycleTimeSelectIndex > 18)
+            if (Port4CycleTimeSelectIndex > 19)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port4CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port4CycleTimeSelectIndex].Value.Length - 2)) - 32) / 1.6).ToString())), 2), 2);
                 command[120] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
             }
-            else if (Port4CycleTimeSelectIndex <= 18 && Port4CycleTimeSelectIndex >= 4)
+            else if (Port4CycleTimeSelectIndex <= 19 && Port4CycleTimeSelectIndex >= 4)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port4CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port4CycleTimeSelectIndex].Value.Length - 2)) - 6.4) / 0.4).ToString())), 2), 1);
                 command[120] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
@@ -214,12 +214,12 @@ namespace ZaldeVia.ViewModel
             }
 
             // Same encoding as port 0, written to offset 144.
-            if (Port5CycleTimeSelectIndex > 18)
+            if (Port5CycleTimeSelectIndex > 19)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port5CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port5CycleTimeSelectIndex].Value.Length - 2)) - 32) / 1.6).ToString())), 2), 2);
                 command[144] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
             }
-            else if (Port5CycleTimeSelectIndex <= 18 && Port5CycleTimeSelectIndex >= 4)
+            else if (Port5CycleTimeSelectIndex <= 19 && Port5CycleTimeSelectIndex >= 4)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port5CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port5CycleTimeSelectIndex].Value.Length - 2)) - 6.4) / 0.4).ToString())), 2), 1);
                 command[144] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
@@ -231,12 +231,12 @@ namespace ZaldeVia.ViewModel
             }
 
             // Same encoding as port 0, written to offset 168.
-            if (Port6CycleTimeSelectIndex > 18)
+            if (Port6CycleTimeSelectIndex > 19)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port6CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port6CycleTimeSelectIndex].Value.Length - 2)) - 32) / 1.6).ToString())), 2), 2);
                 command[168] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
             }
-            else if (Port6CycleTimeSelectIndex <= 18 && Port6CycleTimeSelectIndex >= 4)
+            else if (Port6CycleTimeSelectIndex <= 19 && Port6CycleTimeSelectIndex >= 4)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port6CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port6CycleTimeSelectIndex].Value.Length - 2)) - 6.4) / 0.4).ToString())), 2), 1);
                 command[168] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
@@ -248,12 +248,12 @@ namespace ZaldeVia.ViewModel
             }
 
             // Same encoding as port 0, written to offset 192.
-            if (Port7CycleTimeSelectIndex > 18)
+            if (Port7CycleTimeSelectIndex > 19)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port7CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port7CycleTimeSelectIndex].Value.Length - 2)) - 32) / 1.6).ToString())), 2), 2);
                 command[192] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);
             }
-            else if (Port7CycleTimeSelectIndex <= 18 && Port7CycleTimeSelectIndex >= 4)
+            else if (Port7CycleTimeSelectIndex <= 19 && Port7CycleTimeSelectIndex >= 4)
             {
                 bitInfo = ClassHelper.Complement(Convert.ToString(int.Parse((((double.Parse(CycleTimerparameter[Port7CycleTimeSelectIndex].Value.Substring(0, CycleTimerparameter[Port7CycleTimeSelectIndex].Value.Length - 2)) - 6.4) / 0.4).ToString())), 2), 1);
                 command[192] = Convert.ToString(Convert.ToInt32(bitInfo, 2), 16).Length.Equals(1) ? "0" + Convert.ToString(Convert.ToInt32(bitInfo, 2), 16) : Convert.ToString(Convert.ToInt32(bitInfo, 2), 16);

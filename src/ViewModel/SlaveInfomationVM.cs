@@ -311,9 +311,9 @@ namespace ZaldeVia.ViewModel
 
             FileStringData = new string[bytes.Length];
 
-            // The packet count is the file length divided by 1002, rounded up. For example, 2500
-            // bytes gives 2500 / 1002 = 2 with remainder 496, so 3 packets.
-            BagNumber = ((bytes.Count() % 1002).Equals(0) ? bytes.Count() / 1002 : bytes.Count() / 1002 + 1);
+            // The packet count is the file length divided by 1000, rounded up. For example, 2500
+            // bytes gives 2500 / 1000 = 2 with remainder 500, so 3 packets.
+            BagNumber = ((bytes.Count() % 1000).Equals(0) ? bytes.Count() / 1000 : bytes.Count() / 1000 + 1);
 
             for (int i = 0; i < bytes.Length; i++)
             {
@@ -2024,10 +2024,10 @@ namespace ZaldeVia.ViewModel
             {
                 SlaveIndexInfomation IndexInfomation = ClassHelper.GetDisplayModel<SlaveIndexInfomation>(bytes);
 
-                // Index is held as a decimal string, while the reply carries the index in hex. For
-                // example, "65" becomes "41" before the comparison, so only the index the user
-                // asked for updates Data.
-                if (Convert.ToString(int.Parse(Index), 16).Equals(IndexInfomation.Index))
+                // Index is held as a decimal string, while the reply carries the index as two
+                // upper-case hex digits. For example, "10" becomes "0A" before the comparison, so
+                // only the index the user asked for updates Data.
+                if (int.Parse(Index).ToString("X2").Equals(IndexInfomation.Index))
                 {
                     if (ToAscii)
                     {
