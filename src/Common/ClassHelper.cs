@@ -972,6 +972,7 @@ namespace ZaldeVia.Common
                                 Contenttext = Contenttext + "0" + Convert.ToString(int.Parse(arry[i]), 16).Substring(0, 1);
                                 Address = Address + "0" + Convert.ToString(int.Parse(arry[i]), 16).Substring(0, 1) + ".";
                                 i++;
+                                num_Bytes++;
                             }
                             num_Bytes++;
                         }
