@@ -1211,8 +1211,7 @@ namespace ZaldeVia.ViewModel
 
         /// <summary>
         /// This returns the same 2/1/0 pin values as SetEightPortDisplay, in bit order, as a dotted
-        /// string with a trailing dot. For example, 16 bits give 16 values plus an empty 17th item
-        /// after Split. SetComboxdata reads only the first 16.
+        /// string in the form ChangeSlave builds: 16 values, no trailing dot.
         /// </summary>
         private string Conversion(string Pin41infomation, string Pin40Infomation)
         {
@@ -1446,7 +1445,7 @@ namespace ZaldeVia.ViewModel
                     }
                 }
             }
-            return Data;
+            return Data.TrimEnd('.');
         }
 
         private void SetEightPortDisplay(string Pin41infomation, string Pin40Infomation)
