@@ -73,32 +73,25 @@ DependencyProperty.Register(
         /// </summary>
         private void GetMasCheckData(List<MasCheckInfomation> masCheckInfomations)
         {
-            // The list is changed on a thread-pool task, so it can be updated while
-            // btnAdd_PointerDown is reading it on the UI thread.
-            System.Threading.Tasks.Task.Factory.StartNew(() =>
+            // The list is changed on the calling (UI) thread, where btnAdd_PointerDown reads it too.
+            for (int i1 = 0; i1 < MasCheckInfomations.Count; i1++)
             {
-                for (int i1 = 0; i1 < MasCheckInfomations.Count; i1++)
+                for (int i2 = 0; i2 < masCheckInfomations.Count; i2++)
                 {
-                    for (int i2 = 0; i2 < masCheckInfomations.Count; i2++)
+                    if (MasCheckInfomations[i1].Port.Equals(masCheckInfomations[i2].Port))
                     {
-                        if (MasCheckInfomations[i1].Port.Equals(masCheckInfomations[i2].Port))
-                        {
-                            MasCheckInfomations.Remove(MasCheckInfomations[i1]);
-                            // Removing shifts the next element into index i1, so the index steps
-                            // back to recheck that slot.
-                            i1--;
-                            break;
-                        }
+                        MasCheckInfomations.Remove(MasCheckInfomations[i1]);
+                        // Removing shifts the next element into index i1, so the index steps
+                        // back to recheck that slot.
+                        i1--;
+                        break;
                     }
                 }
+            }
 
-                // Expects at least two incoming entries; with fewer, indexing throws inside the
-                // task.
-                MasCheckInfomations.Add(masCheckInfomations[0]);
-                MasCheckInfomations.Add(masCheckInfomations[1]);
-            });
-
-
+            // Expects at least two incoming entries; with fewer, indexing throws.
+            MasCheckInfomations.Add(masCheckInfomations[0]);
+            MasCheckInfomations.Add(masCheckInfomations[1]);
         }
         private static void TagChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
