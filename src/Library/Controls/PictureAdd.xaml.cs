@@ -166,6 +166,7 @@ DependencyProperty.Register(
             {
                 MessageBox.Show(ClassHelper.resourceDictionary["Uploadinginthisformatisnotsupported"].ToString(), true, 2300);
                 imgAdd.Tag = "0";
+                btnAdd.Tag = "0";
                 FilePath = string.Empty;
                 FileName.Visibility = Visibility.Hidden;
                 Tip.Visibility = Visibility.Visible;
