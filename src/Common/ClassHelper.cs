@@ -316,11 +316,11 @@ namespace ZaldeVia.Common
             for (int i = 0; i < str.Length; i++)
             {
                 char c = str[i];
-                // Each character becomes its code in hex with no padding, so "ab" gives "6162". A
-                // '0' character is written as "0", and codes below 0x10 give only one digit.
+                // Each character becomes its code in hex with no padding, so "ab" gives "6162" and
+                // "0" gives "30". Codes below 0x10 give only one digit.
                 if (c.Equals('0'))
                 {
-                    stringBuilder.Append('0');
+                    stringBuilder.Append("30");
                 }
                 else
                 {
@@ -600,19 +600,20 @@ namespace ZaldeVia.Common
         /// <returns>Model</returns>
         public static T GetDisplayModel<T>(byte[] bytes)
         {
-            // A reply whose second byte is 3 gives the default model. At least two bytes are
-            // needed here, otherwise indexing throws.
-            if (bytes.Length < 0 || Convert.ToInt32(bytes[1].ToString(), 10).Equals(3)) return default(T);
+            // A reply whose second byte is 3, or one shorter than two bytes, gives the default
+            // model.
+            if (bytes.Length < 2 || Convert.ToInt32(bytes[1].ToString(), 10).Equals(3)) return default(T);
             int total = 0;
-            object model = new object();
+            object model = default(T);
             string crc = string.Empty;
             string[] strHexs = ClassHelper.ByteToStringArry(bytes);
-            // Every 0x16 byte is tried as the frame end. A later 0x16 that also passes the
-            // checksum overwrites the model, so the last matching position wins.
+            // Every 0x16 byte from byte 7 on, the first place a frame can end, is tried as the frame
+            // end. A later 0x16 that also passes the checksum overwrites the model, so the last
+            // matching position wins.
             for (int i = 0; i < strHexs.Length; i++)
             {
                 crc = string.Empty;
-                if (strHexs[i] == "16")
+                if (strHexs[i] == "16" && i > 6)
                 {
                     total = i;
                     // The checksum covers bytes 3 up to the one before the checksum byte. Their
@@ -684,8 +685,7 @@ namespace ZaldeVia.Common
                     }
                 }
             }
-            // When no 0x16 position passes the checksum, model is a bare object, and the cast to T
-            // throws unless T is object.
+            // When no 0x16 position passes the checksum, the default model is returned.
             return (T)model;
         }
 
@@ -697,7 +697,7 @@ namespace ZaldeVia.Common
         public static string Getdisplaydata(byte[] bytes)
         {
             //Judgement condition
-            if (bytes.Length < 0 || Convert.ToInt32(bytes[1].ToString(), 10).Equals(3)) return string.Empty;
+            if (bytes.Length < 2 || Convert.ToInt32(bytes[1].ToString(), 10).Equals(3)) return string.Empty;
             int total = 0;
             string HexStr = string.Empty;
             string crc = string.Empty;
@@ -705,7 +705,7 @@ namespace ZaldeVia.Common
             for (int i = 0; i < strHexs.Length; i++)
             {
                 crc = string.Empty;
-                if (strHexs[i] == "16")
+                if (strHexs[i] == "16" && i > 6)
                 {
                     total = i;
                     for (int n = 3; n < total - 1; n++)

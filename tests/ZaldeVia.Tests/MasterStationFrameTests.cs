@@ -43,6 +43,9 @@ public class MasterStationFrameTests
     public void OrderNumberIsReadAsText()
     {
         Assert.Equal("ZV-IOL8", ClassHelper.Getdisplaydata(Frames.Reply(0x01, 0x0001, Encoding.ASCII.GetBytes("ZV-IOL8"))));
+        // 19 characters make a length byte of 0x16, which is not the frame's end.
+        Assert.Equal("ZV-IOL8-0123456789A", ClassHelper.Getdisplaydata(Frames.Reply(0x01, 0x0001, Encoding.ASCII.GetBytes("ZV-IOL8-0123456789A"))));
+        Assert.Equal("5A562D494F4C3830", ClassHelper.AsciiToHex("ZV-IOL80"));
     }
 
     [Fact]
@@ -52,6 +55,7 @@ public class MasterStationFrameTests
         byte[] reply = Frames.Reply(0x01, 0x0001, Encoding.ASCII.GetBytes("ZV-IOL8"));
         reply[reply.Length - 2]++;
         Assert.Equal(string.Empty, ClassHelper.Getdisplaydata(reply));
+        Assert.Null(ClassHelper.GetDisplayModel<ZaldeVia.Models.SlaveIndexInfomation>(reply));
     }
 
     // Pin 4: port 0 IO-link (11), port 7 output (10); Pin 2: port 0 normally close input (01).

@@ -57,5 +57,8 @@ public class SlaveTests
         SlaveIndexInfomation index = ClassHelper.GetDisplayModel<SlaveIndexInfomation>(Frames.Reply(0x01, 0xA102, 0x0A, 0x00, 0x00, 0x02, 0x80, 0x01));
         Assert.Equal("0A", index.Index);
         Assert.Equal("8001", index.IndexData);
+        // 15 data bytes make a length byte of 0x16, which is not the frame's end.
+        index = ClassHelper.GetDisplayModel<SlaveIndexInfomation>(Frames.Reply(0x01, 0xA102, new byte[] { 0x0A, 0x00, 0x00, 0x0F }.Concat(new byte[15]).ToArray()));
+        Assert.Equal(new string('0', 30), index.IndexData);
     }
 }
