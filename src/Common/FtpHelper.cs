@@ -22,8 +22,8 @@ namespace ZaldeVia.Common
         public static async Task<int> FileDownload(string LocalSavePath, string FtpSavePath)
         {
             // Returns 1 when at least one item is downloaded, 0 when nothing is, and 2 when the
-            // remote path is not found as a file.
-            if (await _Ftpclient.FileExistsAsync(FtpSavePath))
+            // remote path is not found as a folder.
+            if (await _Ftpclient.DirectoryExistsAsync(FtpSavePath))
             {
                 // Mirror mode makes the local folder match the server, and local files that
                 // already exist are skipped.
