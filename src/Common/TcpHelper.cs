@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -28,20 +29,24 @@ namespace ZaldeVia.Common
         {
             if (tcpClient != null)
             {
-                // Fields are not cleared, so SendMsg still sees the disposed client afterwards.
+                // The fields are cleared, so SendMsg reports Not Connected afterwards.
                 tcpClient.Close();
                 tcpClient.Dispose();
+                tcpClient = null;
+                stream = null;
             }
+            ClassHelper.IsConnected = false;
         }
 
         /// <summary>
         /// Binds to the given local address and port, and the controller is always reached on port
-        /// 12345.
+        /// 12345. An earlier client is closed first, and a failed one is closed too.
         /// </summary>
         public static async void AsyncConnect(IPAddress localip, IPAddress msip, int localpoint)
         {
             try
             {
+                CloseTcpConnect();
                 tcpClient = new TcpClient(new IPEndPoint(localip, localpoint));
 
                 await tcpClient.ConnectAsync(msip, 12345);
@@ -60,11 +65,13 @@ namespace ZaldeVia.Common
                 }
                 else
                 {
+                    CloseTcpConnect();
                     MessageBox.Show(ClassHelper.resourceDictionary["Connection Timeout"].ToString(), true, 2300);
                 }
             }
             catch (Exception)
             {
+                CloseTcpConnect();
                 MessageBox.Show(ClassHelper.resourceDictionary["Connection Timeout"].ToString(), true, 2300);
             }
         }
@@ -75,25 +82,31 @@ namespace ZaldeVia.Common
         private static async void ReceiveMsg()
         {
             byte[] buffer = new byte[1024];
+            // The stream this loop reads; once a reconnect has closed it, the loop ends quietly.
+            NetworkStream receiving = stream;
+            int count;
             try
             {
                 // A zero-byte read means the remote side closed, which ends the loop.
-                while (await stream.ReadAsync(buffer, 0, buffer.Length) != 0)
+                while ((count = await receiving.ReadAsync(buffer, 0, buffer.Length)) != 0)
                 {
-                    // The whole 1024-byte buffer is passed on, including stale bytes beyond the
-                    // count just read.
-                    ClassHelper.ByteToStringArry(buffer);
-                    ClassHelper._SendBytes?.Invoke(buffer);
+                    // Only the bytes just read are passed on.
+                    byte[] bytes = buffer.Take(count).ToArray();
+                    ClassHelper.ByteToStringArry(bytes);
+                    ClassHelper._SendBytes?.Invoke(bytes);
                     IsFree = true;
                 }
             }
             catch (Exception ex)
             {
-                Application.Current.Dispatcher.Invoke(new Action(() =>
-                {
-                    MessageBox.Show(ex.Message.ToString(), true, 2300);
-                }));
+                if (receiving == stream)
+                    Application.Current.Dispatcher.Invoke(new Action(() =>
+                    {
+                        MessageBox.Show(ex.Message.ToString(), true, 2300);
+                    }));
             }
+            // A closed or failed connection is closed here too, so IsConnected turns false.
+            if (receiving == stream) CloseTcpConnect();
         }
 
         /// <summary>
@@ -109,9 +122,9 @@ namespace ZaldeVia.Common
                         try
                         {
                             // The hex string is converted twice, once for the data and once for
-                            // the length.
-                            await stream.WriteAsync(ClassHelper.StringToToHexByte(Message), 0, ClassHelper.StringToToHexByte(Message).Length);
+                            // the length. The flag is cleared first, so a quick reply can set it.
                             IsFree = false;
+                            await stream.WriteAsync(ClassHelper.StringToToHexByte(Message), 0, ClassHelper.StringToToHexByte(Message).Length);
                         }
                         catch (Exception ex)
                         {
