@@ -220,12 +220,13 @@ namespace ZaldeVia.Common
             try
             {
                 SQLiteCommand command = new SQLiteCommand(sql, dbConnection(db));
-                // A null scalar makes ToString throw, so an empty result and a failure both come
-                // back as an empty string.
-                return command.ExecuteScalar().ToString();
+                // An empty result and a failure both come back as an empty string; a failure is
+                // written to the console.
+                return Convert.ToString(command.ExecuteScalar());
             }
-            catch
+            catch (Exception ex)
             {
+                Console.WriteLine("sqlone(" + sql + ")Err:" + ex);
                 return "";
             }
             finally
