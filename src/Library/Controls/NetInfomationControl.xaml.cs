@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows;
@@ -42,8 +43,8 @@ namespace ZaldeVia.Library.Controls
 
         static NetInfomationControl()
         {
-            // Default "`" holds no dots; the change callback splits a value into four parts and
-            // throws on any value with fewer than three dots.
+            // Default "`" holds no dots; the change callback splits a value into four parts, and a
+            // part that a value lacks leaves its box empty.
             NetDataProperty = DependencyProperty.Register("NetData", typeof(string), typeof(NetInfomationControl), new PropertyMetadata("`", NetDataChange));
             NettypeProperty = DependencyProperty.Register("Nettype", typeof(string), typeof(NetInfomationControl));
             LegalProperty = DependencyProperty.Register("Legal", typeof(bool), typeof(NetInfomationControl));
@@ -61,18 +62,17 @@ namespace ZaldeVia.Library.Controls
             {
                 var text = e.NewValue.ToString().Split('.');
                 var view = d as NetInfomationControl;
-                view.One.Text = text[0];
-                view.Two.Text = text[1];
-                view.Three.Text = text[2];
-                view.Four.Text = text[3];
+                view.One.Text = text.ElementAtOrDefault(0);
+                view.Two.Text = text.ElementAtOrDefault(1);
+                view.Three.Text = text.ElementAtOrDefault(2);
+                view.Four.Text = text.ElementAtOrDefault(3);
             }
         }
 
         /// <summary>
         /// Sets a box's Tag to "1" (flagged) or "0" (fine) and returns whether its value is in
-        /// range for the current Nettype. An empty box counts as fine. A box holding only "." or
-        /// "-", which the input filter lets through, makes int.Parse throw. An unknown Nettype
-        /// returns false and leaves the Tag as it was.
+        /// range for the current Nettype. An empty box counts as fine; the input filter lets only
+        /// digits through. An unknown Nettype returns false and leaves the Tag as it was.
         /// </summary>
         private bool SetBorColor(TextBox textBox)
         {
@@ -87,8 +87,7 @@ namespace ZaldeVia.Library.Controls
                     }
                     if (textBox.Name.Equals("One"))
                     {
-                        // The first box of an IP is flagged above 233 here, while SetLegal rejects
-                        // any part above 254, so the border and Legal can disagree.
+                        // The first box of an IP is flagged above 233, here and in SetLegal.
                         if (int.Parse(textBox.Text) > 233)
                         {
                             textBox.Tag = "1";
@@ -186,9 +185,9 @@ namespace ZaldeVia.Library.Controls
             switch (Nettype)
             {
                 case "IP":
-                    // Every IP part must be 254 or less, so 255 is rejected here even though the
-                    // border check allows it in the last three boxes.
-                    if (int.Parse(One.Text) > 254 || int.Parse(Two.Text) > 254 || int.Parse(Three.Text) > 254 || int.Parse(Four.Text) > 254)
+                    // The first part must be 233 or less and the others 254 or less, so 255 is
+                    // rejected here even though the border check allows it in the last three boxes.
+                    if (int.Parse(One.Text) > 233 || int.Parse(Two.Text) > 254 || int.Parse(Three.Text) > 254 || int.Parse(Four.Text) > 254)
                     {
                         Legal = false;
                         break;
@@ -305,10 +304,10 @@ namespace ZaldeVia.Library.Controls
         }
 
         /// <summary>
-        /// The pattern matches any character other than a digit, a dot or a hyphen; a match marks
-        /// the input as handled, which drops the keystroke.
+        /// The pattern matches any character other than a digit; a match marks the input as
+        /// handled, which drops the keystroke.
         /// </summary>
-        const string pattern = "[^0-9.-]+";
+        const string pattern = "[^0-9]+";
         Regex regex = new Regex(pattern); //建構一個正規表達式物件
 
         private void One_PreviewTextInput(object sender, TextCompositionEventArgs e)
