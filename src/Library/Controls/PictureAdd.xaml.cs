@@ -211,9 +211,9 @@ DependencyProperty.Register(
         {
             if (IsSlave.Equals(1))
             {
-                // Slave mode needs both the product number and the port count; master mode needs
-                // only the product number.
-                if (string.IsNullOrEmpty(TBoxPn.Text) || string.IsNullOrEmpty(TBoxPpn.Text))
+                // Slave mode needs both the product number and a whole-number port count; master
+                // mode needs only the product number.
+                if (string.IsNullOrEmpty(TBoxPn.Text) || !int.TryParse(TBoxPpn.Text, out _))
                 {
                     MessageBox.Show(ClassHelper.resourceDictionary["Incomplete data"].ToString(), true, 2300);
                     return;
