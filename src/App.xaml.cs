@@ -54,8 +54,8 @@ namespace ZaldeVia
 
         private void TaskScheduler_UnobservedTaskException(object sender, UnobservedTaskExceptionEventArgs e)
         {
-            // Marks the task fault as observed without logging it, so such exceptions are dropped
-            // silently.
+            // Logs the task fault like the other handlers, then marks it as observed.
+            WriteExceptionByFIle.WriteExcption(e.Exception);
             e.SetObserved();
         }
     }
