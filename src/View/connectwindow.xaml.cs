@@ -19,12 +19,14 @@ namespace ZaldeVia.View
         public ConnectWindow()
         {
             InitializeComponent();
-            // Any raise of ClassHelper._Connect closes this window; the handler is added on each
-            // construction and never removed.
-            ClassHelper._Connect += () =>
+            // Any raise of ClassHelper._Connect closes this window; the handler is removed when the
+            // window closes.
+            Connect close = () =>
             {
                 WindowSingleton.Close<ConnectWindow>();
             };
+            ClassHelper._Connect += close;
+            Closed += (sender, e) => ClassHelper._Connect -= close;
             this.Owner = Application.Current.MainWindow;
             // Clicking the mask plays the HideWindow storyboard first and closes the window only
             // when it completes, so the fade is not cut short.
@@ -34,12 +36,14 @@ namespace ZaldeVia.View
                 
                 if (storyboard2 != null)
                 {
-                    // A new Completed handler is attached on every click, so repeated clicks add
-                    // repeated close calls.
-                    storyboard2.Completed += (b, c) =>
+                    // The Completed handler removes itself, so repeated clicks close the window once.
+                    EventHandler closeWindow = null;
+                    closeWindow = (b, c) =>
                          {
+                             storyboard2.Completed -= closeWindow;
                              WindowSingleton.Close<ConnectWindow>();
                          };
+                    storyboard2.Completed += closeWindow;
                     storyboard2.Begin(this);
                 }
             };

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Media.Animation;
 using ZaldeVia.ViewModel;
@@ -23,12 +24,15 @@ namespace ZaldeVia.View
         {
             Storyboard storyboard2 = (Storyboard)Resources["HideWindow"];
             Storyboard storyshow = (Storyboard)Resources["ShowWindow"];
-            // Each click adds another Completed handler, so ShowWindow is started once per click
-            // made so far when the hide finishes.
-            storyboard2.Completed += (b, c) =>
+            // The Completed handler removes itself, so ShowWindow starts once when the hide
+            // finishes, however often the check box was clicked before.
+            EventHandler show = null;
+            show = (b, c) =>
             {
+                storyboard2.Completed -= show;
                 storyshow.Begin(SlaveComboxBor);
             };
+            storyboard2.Completed += show;
             if (storyboard2 != null)
             {
                 storyboard2.Begin(SlaveComboxBor);
