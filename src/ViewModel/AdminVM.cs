@@ -279,15 +279,15 @@ namespace ZaldeVia.ViewModel
         void InitialSlave()
         {
             // Columns are read by position: 0 number, 1 picture, 2 port count, 3 expand, 4
-            // configurable. Reordering the table columns breaks this mapping; a null picture or a
-            // non-integer number column throws.
+            // configurable. Reordering the table columns breaks this mapping; a null picture gives
+            // null PictureData, and a non-integer number column throws.
             DataTable TabName = SqliteHelper.SqlTable(Thread.GetDomain().BaseDirectory + "PictureInfomation.db", $"select * from ProductPicture");
             for (int index = 0; index < TabName.Rows.Count; index++)
             {
                 SlaveProductList.Add(new Models.ProductPicture()
                 {
                     ProductNumber = TabName.Rows[index].ItemArray[0].ToString(),
-                    PictureData = (byte[])TabName.Rows[index].ItemArray[1],
+                    PictureData = TabName.Rows[index].ItemArray[1] as byte[],
                     ProductPortNumber = int.Parse(TabName.Rows[index].ItemArray[2].ToString()),
                     expand = int.Parse(TabName.Rows[index].ItemArray[3].ToString()),
                     Configurable =int.Parse(TabName.Rows[index].ItemArray[4].ToString())
@@ -307,7 +307,7 @@ namespace ZaldeVia.ViewModel
                 {
                     ProductNumber = TabName.Rows[index].ItemArray[0].ToString(),
                     IoLink = TabName.Rows[index].ItemArray[1].ToString(),
-                    PictureData = (byte[])TabName.Rows[index].ItemArray[2],
+                    PictureData = TabName.Rows[index].ItemArray[2] as byte[],
                     Input = TabName.Rows[index].ItemArray[3].ToString().ToString(),
                     output = TabName.Rows[index].ItemArray[4].ToString().ToString(),
                 });

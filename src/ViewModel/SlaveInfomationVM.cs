@@ -2346,7 +2346,7 @@ namespace ZaldeVia.ViewModel
                     ProductList.Add(new ProductPicture
                     {
                         ProductNumber = PictureData.Rows[i].ItemArray[0].ToString(),
-                        PictureData = (byte[])PictureData.Rows[i].ItemArray[1],
+                        PictureData = PictureData.Rows[i].ItemArray[1] as byte[],
                         ProductPortNumber = int.Parse(PictureData.Rows[i].ItemArray[2].ToString()),
                         expand = int.Parse(PictureData.Rows[i].ItemArray[3].ToString()),
                         Configurable = int.Parse(PictureData.Rows[i].ItemArray[4].ToString()),

@@ -1,9 +1,11 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using Xunit;
 using ZaldeVia.Common;
 using ZaldeVia.Models;
+using ZaldeVia.ViewModel;
 
 /// <summary>
 /// The admin page's products, through AdminVM's own statements on a copy of the shipped database.
@@ -44,6 +46,18 @@ public class AdminProductTests
         Assert.Equal(1, SqliteHelper.ExecuteNonQuery(db, $"delete from [MasterStation] where ProductNumber='{"ZV-IOL8".Replace("'", "''")}'"));
         Assert.Empty(SqliteHelper.SqlTable(db, $"select * from ProductPicture").Rows);
         Assert.Empty(SqliteHelper.SqlTable(db, $"select * from MasterStation").Rows);
+    }
+
+    [Fact]
+    public void ProductWithoutAPictureIsListedAndDeletedOnTheAdminPage()
+    {
+        // The admin page keeps its products in the database beside the program.
+        File.Copy(Frames.Repo("src", "PictureInfomation.db"), Path.Combine(AppContext.BaseDirectory, "PictureInfomation.db"), true);
+        AdminVM admin = new AdminVM();
+        admin.ProductData = new ProductPicture { ProductNumber = "NO-PICTURE", ProductPortNumber = 4 };
+        Assert.Null(admin.SlaveProductList.Single(p => p.ProductNumber == "NO-PICTURE").PictureData);
+        admin.ProductNumber = "NO-PICTURE";
+        Assert.DoesNotContain(admin.SlaveProductList, p => p.ProductNumber == "NO-PICTURE");
     }
 
     [Fact]
