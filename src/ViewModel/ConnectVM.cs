@@ -63,11 +63,12 @@ namespace ZaldeVia.ViewModel
         /// </summary>
         private void Connect()
         {
-            if (!((String.IsNullOrEmpty(localip)||String.IsNullOrEmpty(masterstationip))))
+            // A card entry with no IPv4 address, or a typed string that is not an address, counts
+            // as missing.
+            if (!((String.IsNullOrEmpty(localip)||String.IsNullOrEmpty(masterstationip))) && IPAddress.TryParse(localip.Split('[')[0], out _) && IPAddress.TryParse(masterstationip, out _))
             {
                 // The typed master address is compared as a parsed address, so differently written
-                // forms of the same address still count as a conflict. A string that is not an
-                // address makes Parse throw here.
+                // forms of the same address still count as a conflict.
                 if (IPAddress.Parse(localip.Split('[')[0]).Equals(IPAddress.Parse(masterstationip)))
                 {
                     MessageBox.Show($"{ClassHelper.resourceDictionary["The local IP conflicts with the primary IP. Please replace the local IP and try again"].ToString()}", true, 2300);
@@ -112,7 +113,8 @@ namespace ZaldeVia.ViewModel
                     }
                     // Each entry reads "address[description]"; Connect splits on '[' to recover
                     // the address, so the address part must never contain '['. A card with no IPv4
-                    // address still gets an entry whose address part is empty.
+                    // address still gets an entry whose address part is empty, which Connect
+                    // reports as missing.
                     netcardinfomations.Add(certificateMngmt.ip + $"[{certificateMngmt.name}]");
                 }
             }
