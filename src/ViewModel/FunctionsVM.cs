@@ -774,6 +774,13 @@ namespace ZaldeVia.ViewModel
                 MessageBox.Show(ClassHelper.resourceDictionary["Not Connected"].ToString(), true, 2300);
                 return;
             }
+            // Until the network and MAC replies have filled the shown and cached values there is
+            // nothing to compare with.
+            if (ClassHelper.NetInfomation == null || ClassHelper.MacInfomation == null || MacInfomation == null)
+            {
+                MessageBox.Show(ClassHelper.resourceDictionary["Data is Empty"].ToString(), true, 2300);
+                return;
+            }
 
             // Both sides are concatenated without separators between the three addresses. The
             // comparison is symmetric, so it only tells whether anything changed since the last
