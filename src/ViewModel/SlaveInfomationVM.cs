@@ -910,10 +910,15 @@ namespace ZaldeVia.ViewModel
         /// <param name="PortNUmber"></param>
         private void IndexWrite(int PortNUmber)
         {
-            // A null Data only shows a warning. Ports outside 0 to 7 send nothing.
+            // A null Data, or one that is not whole hex bytes, only shows a warning. Ports outside
+            // 0 to 7 send nothing.
             if (Data == null)
             {
                 Application.Current.Dispatcher.Invoke(() => { MessageBox.Show(ClassHelper.resourceDictionary["Data is Empty"].ToString(), true, 2300); });
+            }
+            else if (GetSlaveIndexinfomationWriteCommand() == null)
+            {
+                Application.Current.Dispatcher.Invoke(() => { MessageBox.Show(ClassHelper.resourceDictionary["Illegal data"].ToString(), true, 2300); });
             }
             else
             {
@@ -987,7 +992,7 @@ namespace ZaldeVia.ViewModel
                 {
                     // Bytes are stored in reverse, so the first hex pair lands last. For example,
                     // "0102" becomes ["2", "1"]. An odd-length or non-hex Data throws inside
-                    // Substring or Convert, and the catch returns null.
+                    // Substring or Convert, and the catch returns null, which IndexWrite reports.
                     Wirintedata[Wirintedata.Length - (i + 1)] = Convert.ToInt32(Data.Substring(i * 2, 2).ToString(), 16).ToString();
                 }
                 SendData.Add(Wirintedata);
@@ -2006,7 +2011,8 @@ namespace ZaldeVia.ViewModel
                         }
                     }
                 }
-                if (!SlavePageVis.Equals(1))
+                // A product ID that no row of the picture table matches is reported as unavailable.
+                if (!ProductList.Any(o => SlaveInfomation.ProductID.Replace("\0", "").Equals(o.ProductNumber)))
                 {
                     Application.Current.Dispatcher.Invoke(() => { MessageBox.Show(SlaveInfomation.ProductID + ClassHelper.resourceDictionary["Unavailable"].ToString(), true, 2300); });
                 }
