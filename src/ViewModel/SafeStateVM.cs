@@ -308,7 +308,7 @@ namespace ZaldeVia.ViewModel
                     break;
                 case "0011":
                     var str1 = ClassHelper.Getdisplaydata(bytes).Split('.');
-                    if (str1.Length > 10)
+                    if (str1.Length > 11)
                     {
                         ipaddress = str1[3] + "." + str1[2] + "." + str1[1] + "." + str1[0];
                         subnetmask = str1[7] + "." + str1[6] + "." + str1[5] + "." + str1[4];
