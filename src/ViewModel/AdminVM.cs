@@ -248,11 +248,13 @@ namespace ZaldeVia.ViewModel
                     productPicture,
                     GetFileBytes(Pictureurl)).Equals(1))
                     {
-                        // Both lists are cleared before Initial, because Initial appends to them
-                        // and would otherwise duplicate every row.
+                        // Both lists are cleared before they are read again, because reading
+                        // appends to them and would otherwise duplicate every row. The permission
+                        // fields are not read again, so unsaved edits stay.
                         SlaveProductList.Clear();
                         MasterProductList.Clear();
-                        Initial();
+                        InitialSlave();
+                        InitialMas();
                     }
                 }
                 else//主站
@@ -264,7 +266,8 @@ namespace ZaldeVia.ViewModel
                     {
                         SlaveProductList.Clear();
                         MasterProductList.Clear();
-                        Initial();
+                        InitialSlave();
+                        InitialMas();
                     }
                 }
             }
