@@ -65,17 +65,17 @@ namespace ZaldeVia.ViewModel
         {
             // A card entry with no IPv4 address, or a typed string that is not an address, counts
             // as missing.
-            if (!((String.IsNullOrEmpty(localip)||String.IsNullOrEmpty(masterstationip))) && IPAddress.TryParse(localip.Split('[')[0], out _) && IPAddress.TryParse(masterstationip, out _))
+            if (!((String.IsNullOrEmpty(localip)||String.IsNullOrEmpty(masterstationip))) && IPAddress.TryParse(localip.Split('[')[0], out IPAddress local) && IPAddress.TryParse(masterstationip, out IPAddress master))
             {
                 // The typed master address is compared as a parsed address, so differently written
                 // forms of the same address still count as a conflict.
-                if (IPAddress.Parse(localip.Split('[')[0]).Equals(IPAddress.Parse(masterstationip)))
+                if (local.Equals(master))
                 {
                     MessageBox.Show($"{ClassHelper.resourceDictionary["The local IP conflicts with the primary IP. Please replace the local IP and try again"].ToString()}", true, 2300);
                     return;
                 }
                 // 执行异步连接操作
-                TcpHelper.AsyncConnect(IPAddress.Parse(localip.Split('[')[0]), IPAddress.Parse(masterstationip), GetAvailablePort(IPAddress.Parse(localip.Split('[')[0])));
+                TcpHelper.AsyncConnect(local, master, GetAvailablePort(local));
             }
             else
             {
