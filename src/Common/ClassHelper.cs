@@ -718,7 +718,7 @@ namespace ZaldeVia.Common
                     if (crc.ToLower() == strHexs[total - 1].ToLower())
                     {
                         //明文数据
-                        string data = string.Empty; string Hexdata = string.Empty, str5 = string.Empty;
+                        string data = string.Empty; string Hexdata = string.Empty, cycleBits = string.Empty;
                         //截取数据字符串
                         for (int n = 6; n < total - 1; n++)
                         {
@@ -846,50 +846,50 @@ namespace ZaldeVia.Common
                                     // six-bit count.
                                     if (j1 == 6)
                                     {
-                                        str5 = str5 + GetBit(bytes[i1], j1).ToString() + ".";
+                                        cycleBits = cycleBits + GetBit(bytes[i1], j1).ToString() + ".";
                                     }
                                     else if (j1 == 0)
                                     {
-                                        str5 = str5 + GetBit(bytes[i1], j1).ToString();
-                                        var str7 = str5.Split('.')[0];
+                                        cycleBits = cycleBits + GetBit(bytes[i1], j1).ToString();
+                                        var cycleBase = cycleBits.Split('.')[0];
                                         double cycletime = 0;
                                         // Base 00 means count × 0.1 ms, 01 means 6.4 + count × 0.4
                                         // ms, and 10 means 32 + count × 1.6 ms. Byte 0x05 gives
                                         // "0.5ms!". Whole numbers get ".0" appended, so 32 gives
                                         // "32.0ms!".
-                                        if (str7 == "00")
+                                        if (cycleBase == "00")
                                         {
                                             cycletime = 0.1;
-                                            string msstr = ((cycletime * Convert.ToInt32(str5.Split('.')[1], 2)).ToString().Length == 1) ?
-                                                (cycletime * Convert.ToInt32(str5.Split('.')[1], 2)).ToString() + ".0ms!" :
-                                                (cycletime * Convert.ToInt32(str5.Split('.')[1], 2)).ToString() + "ms!";
+                                            string msstr = ((cycletime * Convert.ToInt32(cycleBits.Split('.')[1], 2)).ToString().Length == 1) ?
+                                                (cycletime * Convert.ToInt32(cycleBits.Split('.')[1], 2)).ToString() + ".0ms!" :
+                                                (cycletime * Convert.ToInt32(cycleBits.Split('.')[1], 2)).ToString() + "ms!";
                                             Hexdata = Hexdata + (msstr.Contains('.') ? msstr : msstr.Substring(0, msstr.Length - 3) + ".0ms!");
-                                            str5 = string.Empty;
+                                            cycleBits = string.Empty;
                                         }
-                                        else if (str7 == "01")
+                                        else if (cycleBase == "01")
                                         {
                                             cycletime = 0.4;
-                                            string msstr = ((cycletime * Convert.ToInt32(str5.Split('.')[1], 2) + 6.4).ToString().Length == 1) ?
-                                                (cycletime * Convert.ToInt32(str5.Split('.')[1], 2) + 6.4).ToString() + ".0ms!" :
-                                                 (cycletime * Convert.ToInt32(str5.Split('.')[1], 2) + 6.4).ToString() + "ms!";
+                                            string msstr = ((cycletime * Convert.ToInt32(cycleBits.Split('.')[1], 2) + 6.4).ToString().Length == 1) ?
+                                                (cycletime * Convert.ToInt32(cycleBits.Split('.')[1], 2) + 6.4).ToString() + ".0ms!" :
+                                                 (cycletime * Convert.ToInt32(cycleBits.Split('.')[1], 2) + 6.4).ToString() + "ms!";
                                             Hexdata = Hexdata + (msstr.Contains('.') ? msstr :
                                                 msstr.Substring(0, msstr.Length - 3) + ".0ms!");
-                                            str5 = string.Empty;
+                                            cycleBits = string.Empty;
                                         }
-                                        else if (str7 == "10")
+                                        else if (cycleBase == "10")
                                         {
                                             cycletime = 1.6;
-                                            string msstr = ((cycletime * Convert.ToInt32(str5.Split('.')[1], 2) + 32).ToString().Length == 1) ?
-                                                 (cycletime * Convert.ToInt32(str5.Split('.')[1], 2) + 32).ToString() + ".0ms!" :
-                                                 (cycletime * Convert.ToInt32(str5.Split('.')[1], 2) + 32).ToString() + "ms!";
+                                            string msstr = ((cycletime * Convert.ToInt32(cycleBits.Split('.')[1], 2) + 32).ToString().Length == 1) ?
+                                                 (cycletime * Convert.ToInt32(cycleBits.Split('.')[1], 2) + 32).ToString() + ".0ms!" :
+                                                 (cycletime * Convert.ToInt32(cycleBits.Split('.')[1], 2) + 32).ToString() + "ms!";
                                             Hexdata = Hexdata + (msstr.Contains('.') ? msstr :
                                                 msstr.Substring(0, msstr.Length - 3) + ".0ms!");
-                                            str5 = string.Empty;
+                                            cycleBits = string.Empty;
                                         }
                                     }
                                     else
                                     {
-                                        str5 = str5 + GetBit(bytes[i1], j1).ToString();
+                                        cycleBits = cycleBits + GetBit(bytes[i1], j1).ToString();
                                     }
                                 }
                             }

@@ -86,17 +86,17 @@ namespace ZaldeVia.MVVM
         /// </summary>
         private static bool TryGetWindow(string key, out Window window)
         {
-            var _isNull = false;
+            var _isClosing = false;
             if (DicWindows.TryGetValue(key, out window))
             {
                 var _disposed = bool.Parse(_disposedField.GetValue(window).ToString());
-                _isNull = bool.Parse(_isClosingField.GetValue(window).ToString());
-                if (_disposed && !_isNull)
+                _isClosing = bool.Parse(_isClosingField.GetValue(window).ToString());
+                if (_disposed && !_isClosing)
                 {
                     window = null;
                 }
             }
-            return !_isNull;
+            return !_isClosing;
         }
         private static void ShowOrRefresh<W>()
     where W : Window
@@ -194,8 +194,8 @@ where W : Window
             {
                 return;
             }
-            var _isNull = bool.Parse(_isClosingField.GetValue(window).ToString());
-            if (_isNull)
+            var _isClosing = bool.Parse(_isClosingField.GetValue(window).ToString());
+            if (_isClosing)
             {
                 return;
             }

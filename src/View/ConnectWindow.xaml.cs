@@ -32,19 +32,19 @@ namespace ZaldeVia.View
             // when it completes, so the fade is not cut short.
             CloseMask.MouseDown += (sender, e) =>
             {
-                Storyboard storyboard2 = (Storyboard)Resources["HideWindow"];
+                Storyboard storyboard = (Storyboard)Resources["HideWindow"];
                 
-                if (storyboard2 != null)
+                if (storyboard != null)
                 {
                     // The Completed handler removes itself, so repeated clicks close the window once.
                     EventHandler closeWindow = null;
                     closeWindow = (b, c) =>
                          {
-                             storyboard2.Completed -= closeWindow;
+                             storyboard.Completed -= closeWindow;
                              WindowSingleton.Close<ConnectWindow>();
                          };
-                    storyboard2.Completed += closeWindow;
-                    storyboard2.Begin(this);
+                    storyboard.Completed += closeWindow;
+                    storyboard.Begin(this);
                 }
             };
             this.DataContext = Library.Toolkit.Singleton<ViewModel.ConnectVM>.Instance;

@@ -22,20 +22,20 @@ namespace ZaldeVia.View
 
         private void CheckBox_Click(object sender, RoutedEventArgs e)
         {
-            Storyboard storyboard2 = (Storyboard)Resources["HideWindow"];
+            Storyboard storyboard = (Storyboard)Resources["HideWindow"];
             Storyboard storyshow = (Storyboard)Resources["ShowWindow"];
             // The Completed handler removes itself, so ShowWindow starts once when the hide
             // finishes, however often the check box was clicked before.
             EventHandler show = null;
             show = (b, c) =>
             {
-                storyboard2.Completed -= show;
+                storyboard.Completed -= show;
                 storyshow.Begin(SlaveComboxBor);
             };
-            storyboard2.Completed += show;
-            if (storyboard2 != null)
+            storyboard.Completed += show;
+            if (storyboard != null)
             {
-                storyboard2.Begin(SlaveComboxBor);
+                storyboard.Begin(SlaveComboxBor);
             }
         }
     }

@@ -25,11 +25,11 @@ namespace ZaldeVia.ViewModel
         /// <summary>
         /// 主站IP
         /// </summary>
-        private string _masterstationipip;
+        private string _masterstationip;
         /// <summary>
         /// 主站IP
         /// </summary>
-        public string masterstationip { get { return _masterstationipip; } set { SetProperty(ref _masterstationipip, value, "masterstationip"); } }
+        public string masterstationip { get { return _masterstationip; } set { SetProperty(ref _masterstationip, value, "masterstationip"); } }
         private string _localip;
         /// <summary>
         /// 输入的主机IP

@@ -307,12 +307,12 @@ namespace ZaldeVia.ViewModel
                     SetSafeState(Pin4result, Pin2result);
                     break;
                 case "0011":
-                    var str1 = ClassHelper.Getdisplaydata(bytes).Split('.');
-                    if (str1.Length > 11)
+                    var infomation = ClassHelper.Getdisplaydata(bytes).Split('.');
+                    if (infomation.Length > 11)
                     {
-                        ipaddress = str1[3] + "." + str1[2] + "." + str1[1] + "." + str1[0];
-                        subnetmask = str1[7] + "." + str1[6] + "." + str1[5] + "." + str1[4];
-                        gateway = str1[11] + "." + str1[10] + "." + str1[9] + "." + str1[8];
+                        ipaddress = infomation[3] + "." + infomation[2] + "." + infomation[1] + "." + infomation[0];
+                        subnetmask = infomation[7] + "." + infomation[6] + "." + infomation[5] + "." + infomation[4];
+                        gateway = infomation[11] + "." + infomation[10] + "." + infomation[9] + "." + infomation[8];
                     }
                     break;
                 case "0010":

@@ -266,13 +266,13 @@ namespace ZaldeVia.ViewModel
             ClassHelper._SendBytes += GetBytes;
             // Selecting a port runs on a pool thread. Data is cleared and the read is requested
             // before PortNumber is updated, so initial receives the port as a parameter.
-            MainVM._SentPortNumber += (int O) =>
+            MainVM._SentPortNumber += (int port) =>
              {
                  Task.Factory.StartNew(() =>
                  {
                      Data = string.Empty;
-                     initial(O);
-                     PortNumber = O;
+                     initial(port);
+                     PortNumber = port;
                      SlavePageVis = 2;
                  });
              };
