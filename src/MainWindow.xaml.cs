@@ -47,7 +47,6 @@ namespace ZaldeVia
             Storyboard storyboard = (Storyboard)this.Resources["HideWindow"];
             if (storyboard != null)
             {
-                bool srunning = ClassHelper.IsConnected;
                 storyboard.Completed += delegate
                 {
                     System.Windows.Application.Current.Shutdown();

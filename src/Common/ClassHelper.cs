@@ -11,7 +11,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using static ZaldeVia.Common.Connect;
 
 namespace ZaldeVia.Common
 {

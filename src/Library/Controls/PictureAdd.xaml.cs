@@ -296,7 +296,7 @@ DependencyProperty.Register(
         private void IODD_Click(object sender, RoutedEventArgs e)
         {
 
-            var aa = System.Xml.Linq.XDocument.Load("D:\\WorkSpace\\IODD\\IODD-StandardDefinitions1.1.xml");
+            System.Xml.Linq.XDocument.Load("D:\\WorkSpace\\IODD\\IODD-StandardDefinitions1.1.xml");
         }
     }
 }
