@@ -311,8 +311,8 @@ namespace ZaldeVia.ViewModel
                     ProductNumber = TabName.Rows[index].ItemArray[0].ToString(),
                     IoLink = TabName.Rows[index].ItemArray[1].ToString(),
                     PictureData = TabName.Rows[index].ItemArray[2] as byte[],
-                    Input = TabName.Rows[index].ItemArray[3].ToString().ToString(),
-                    output = TabName.Rows[index].ItemArray[4].ToString().ToString(),
+                    Input = TabName.Rows[index].ItemArray[3].ToString(),
+                    output = TabName.Rows[index].ItemArray[4].ToString(),
                 });
             }
         }
