@@ -102,7 +102,7 @@ namespace ZaldeVia.Common
                 if (receiving == stream)
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        MessageBox.Show(ex.Message.ToString(), true, 2300);
+                        MessageBox.Show(ex.Message, true, 2300);
                     }));
             }
             // A closed or failed connection is closed here too, so IsConnected turns false.
@@ -130,7 +130,7 @@ namespace ZaldeVia.Common
                         {
                             Application.Current.Dispatcher.Invoke(new Action(() =>
                             {
-                                MessageBox.Show(ex.Message.ToString(), true, 2300);
+                                MessageBox.Show(ex.Message, true, 2300);
                             }));
                         }
                     }

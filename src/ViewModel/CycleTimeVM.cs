@@ -547,7 +547,7 @@ namespace ZaldeVia.ViewModel
                         // with no match leaves that port's index unchanged.
                         for (int j = 0; j < CycleTimerparameter.Count; j++)
                         {
-                            if (CycleTimeDatas[i] == CycleTimerparameter[j].Value.ToString())
+                            if (CycleTimeDatas[i] == CycleTimerparameter[j].Value)
                             {
                                 if (i == 0)
                                 {
